@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Shapes2DPrefs : ScriptableObject
+{
+	public float pixelsPerUnit = 100;
+}
