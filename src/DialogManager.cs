@@ -95,7 +95,7 @@ public class DialogManager
         {
             DialogBase diag = dialogQueue.Last();
             // The dialog is removed before OnEscapeClose, so a closed callback raised from it
-            // finds nothing to remove and topIndex drops only once.
+            // finds nothing to remove and topIndex drops only once; it still restores the new top.
             if (diag.ShouldCloseOnEscape())
             {
                 dialogQueue.RemoveAt(dialogQueue.Count - 1);
@@ -119,7 +119,7 @@ public class DialogManager
 
     DialogBase GetCurrentDialog()
     {
-        return (topIndex > 0 && topIndex < dialogQueue.Count) ? dialogQueue[topIndex - 1] : null;
+        return (topIndex > 0 && topIndex <= dialogQueue.Count) ? dialogQueue[topIndex - 1] : null;
     }
 
     void OnOneDialogOpend(DialogBase dialog)
@@ -130,19 +130,19 @@ public class DialogManager
 
     void OnOneDialogClosed(DialogBase dialog)
     {
-        // A closed dialog can sit anywhere in the queue. After it is removed, the new top is
-        // restored.
+        // A closed dialog can sit anywhere in the queue, or be out of it already when
+        // TryToCloseDialog closed it. Either way the new top is restored.
         int index = dialogQueue.FindIndex(x => x == dialog);
         if (index >= 0)
         {
             dialogQueue.RemoveAt(index);
             topIndex -= 1;
+        }
 
-            DialogBase diag = GetCurrentDialog();
-            if (diag != null)
-            {
-                diag.OnRestore();
-            }
+        DialogBase diag = GetCurrentDialog();
+        if (diag != null)
+        {
+            diag.OnRestore();
         }
 
         // DialogCleared is sent whenever the queue is empty after a close, even if the dialog was

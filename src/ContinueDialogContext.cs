@@ -1,0 +1,6 @@
+public class ContinueDialogContext : DialogContext
+{
+    public ContinueDialogContext(string from = null) : base(from)
+    {
+    }
+}

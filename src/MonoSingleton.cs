@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Instance is the live one in the scene, else a new GameObject named after T that is kept across
+/// scene loads.
+/// </summary>
+public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<T>();
+                if (instance == null)
+                {
+                    GameObject go = new GameObject(typeof(T).Name);
+                    instance = go.AddComponent<T>();
+                    DontDestroyOnLoad(go);
+                }
+            }
+            return instance;
+        }
+    }
+}
