@@ -8,7 +8,7 @@ public static class Reg
     /// </summary>
     public static IPlatformAPI PlatformAPI;
 
-    public static readonly Dispatch.EventDispatcher EventDispatcher = new Dispatch.EventDispatcher();
+    public static Dispatch.EventDispatcher EventDispatcher = new Dispatch.EventDispatcher();
 
     public static bool videoRecordStatus;
 
