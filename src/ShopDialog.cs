@@ -320,6 +320,7 @@ public class ShopDialog : DialogBase<ShopDialogContext>
     {
         if (_isRewarded)
         {
+            _isRewarded = false;
             // Video rewards fly from the video coin image and always grant 100 coins.
             coinItemImage = videoCoinImage;
             coinAnimContainer.transform.position = videoCoinImage.transform.position;
