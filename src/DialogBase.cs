@@ -52,18 +52,7 @@ public abstract class DialogBase : MonoBehaviour
 
     public virtual void OnReplace()
     {
-        if (isClosed)
-        {
-            return;
-        }
-        isClosed = true;
-        KillTweener();
-        WillClose();
-        if (OnOneDialogReplacedCallback != null)
-        {
-            OnOneDialogReplacedCallback(this);
-        }
-        Destroy(gameObject);
+        Finish(OnOneDialogReplacedCallback);
     }
 
     /// <summary>
@@ -92,18 +81,7 @@ public abstract class DialogBase : MonoBehaviour
 
     protected void Close()
     {
-        if (isClosed)
-        {
-            return;
-        }
-        isClosed = true;
-        KillTweener();
-        WillClose();
-        if (OnOneDialogClosedCallback != null)
-        {
-            OnOneDialogClosedCallback(this);
-        }
-        Destroy(gameObject);
+        Finish(OnOneDialogClosedCallback);
     }
 
     /// <summary>
@@ -133,13 +111,27 @@ public abstract class DialogBase : MonoBehaviour
         tweener.SetUpdate(true);
     }
 
-    private void KillTweener()
+    /// <summary>
+    /// Runs once: kills the opening animation, runs WillClose, tells the manager and goes away.
+    /// </summary>
+    private void Finish(Action<DialogBase> callback)
     {
+        if (isClosed)
+        {
+            return;
+        }
+        isClosed = true;
         if (tweener != null)
         {
             tweener.Kill(false);
             tweener = null;
         }
+        WillClose();
+        if (callback != null)
+        {
+            callback(this);
+        }
+        Destroy(gameObject);
     }
 }
 
