@@ -10,29 +10,9 @@ public class AdTests : GameTest
 {
     private const string NotReady = "showToastAndroid,Video is not ready, please try again later";
 
-    // Says yes where DefaultAPI says no (ad-free, loaded, reload the hint video);
-    // records the loads and shows asked for.
-    private class AdPlatform : DefaultAPI, IPlatformAPI
-    {
-        public bool AdFree;
-        public readonly List<string> Calls = new List<string>();
-
-        public new bool IsAdFreeUser() { return AdFree; }
-        public new bool IsAdLoaded(int viewId) { return true; }
-        public new bool IsLoadAdOnVideoClose(int viewId) { return viewId == AppHintRewardAd.Hint.ViewId; }
-        public new void LoadAd(int viewId) { Calls.Add("load" + viewId); }
-        public new void ShowAd(int viewId) { Calls.Add("show" + viewId); }
-    }
-
     private static AndroidAdBridge Bridge()
     {
         return Object.Instantiate(Resources.Load<GameObject>("Prefabs/AndroidAdBridge")).GetComponent<AndroidAdBridge>();
-    }
-
-    private static T Show<T>(DialogType type, DialogContext context) where T : DialogBase
-    {
-        DialogManager.Instance.ShowDialog(type, context);
-        return Object.FindObjectOfType<T>();
     }
 
     private static WelBackDialog ShowWelcomeBack()
@@ -185,7 +165,7 @@ public class AdTests : GameTest
     [Fact]
     public void ClosedVideoReloadsOnlyWhereThePlatformSays()
     {
-        var platform = new AdPlatform();
+        var platform = new TestPlatform { ReloadViewId = AppHintRewardAd.Hint.ViewId };
         Reg.PlatformAPI = platform;
         AndroidAdBridge bridge = Bridge();
         bridge.OnAdClosed("5");
@@ -200,12 +180,17 @@ public class AdTests : GameTest
         Assert.DoesNotContain(NotReady, Log);
         VideoController.Instance.TryLookVideo("shop_reward");
         Assert.Contains(NotReady, Log);
+
+        var platform = new TestPlatform { AdLoaded = true };
+        Reg.PlatformAPI = platform;
+        VideoController.Instance.TryLookVideo("shop_reward");
+        Assert.Equal(new[] { "show3" }, platform.Calls);
     }
 
     [Fact]
     public void InterstitialSkipsAdFreeUsers()
     {
-        var platform = new AdPlatform { AdFree = true };
+        var platform = new TestPlatform { AdFree = true, AdLoaded = true };
         Reg.PlatformAPI = platform;
         AppInterstialAd.LoadAd(2);
         AppInterstialAd.ShowAd(2);

@@ -5,39 +5,15 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>
-/// The editor platform, also noting the game centre and payment requests it gets.
-/// </summary>
-public class RecordingPlatform : DefaultAPI, IPlatformAPI
-{
-    public readonly List<string> Calls = new List<string>();
-
-    public new void ShowGameCenter(bool isShowLocalVideo, int level, bool isWin, string imgPath, string videoPath, string ink)
-    {
-        Calls.Add(string.Format("GameCenter {0} {1} {2}", isShowLocalVideo, level, ink));
-    }
-
-    public new void BuyCoin(string sku)
-    {
-        Calls.Add("Buy " + sku);
-    }
-}
-
 public class DialogTests : GameTest
 {
-    private readonly RecordingPlatform platform = new RecordingPlatform();
+    private readonly TestPlatform platform = new TestPlatform();
 
     public DialogTests()
     {
         Reg.PlatformAPI = platform;
         // As the loader would set it at boot.
         Reg.videoSavedPath = platform.GetVideoSavePath();
-    }
-
-    private static T Show<T>(DialogType type, DialogContext context, DialogShowOption option = DialogShowOption.STACK) where T : DialogBase
-    {
-        DialogManager.Instance.ShowDialog(type, context, option);
-        return Object.FindObjectOfType<T>();
     }
 
     private static LevelResultDialog ShowResult(int level, bool win, int star)
@@ -91,7 +67,7 @@ public class DialogTests : GameTest
         Assert.Equal(new[] { "star_full", "star_full", "star_empty" }, stars);
         Assert.Equal(1, GameRecord.MaxPassedLevel);
         Assert.True(Host.Click(Field<Button>(dialog, "gameCenterButton")));
-        Assert.Equal("GameCenter True 1 250", Assert.Single(platform.Calls));
+        Assert.Equal("GameCenter True 1 250", Assert.Single(platform.Calls, c => c.StartsWith("GameCenter")));
 
         Host.RunSeconds(3f);
         Assert.Equal(0, GameRecord.CoinCount);
@@ -194,7 +170,7 @@ public class DialogTests : GameTest
         Assert.True(Host.Click(Field<Button>(dialog, "checkBox")));
         Assert.True(Host.Click(Field<Button>(dialog, "submitBtn")));
         Assert.Equal(300, GameRecord.CoinCount);
-        Assert.Equal("GameCenter False 3 0", Assert.Single(platform.Calls));
+        Assert.Equal("GameCenter False 3 0", Assert.Single(platform.Calls, c => c.StartsWith("GameCenter")));
         Host.RunSeconds(0.45f);
         Assert.True(DialogManager.Instance.IsDialogShowing());
         Host.RunSeconds(0.1f);

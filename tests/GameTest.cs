@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -67,6 +69,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Opens a dialog from its prefab through DialogManager and finds the live one.
+    /// </summary>
+    protected static T Show<T>(DialogType type, DialogContext context, DialogShowOption option = DialogShowOption.STACK) where T : DialogBase
+    {
+        DialogManager.Instance.ShowDialog(type, context, option);
+        return Object.FindObjectOfType<T>();
+    }
+
+    /// <summary>
     /// Reads a serialized field, as a test looking at the built prefab would.
     /// </summary>
     protected static T Field<T>(object owner, string name)
@@ -80,5 +91,33 @@ public abstract class GameTest : IDisposable
             }
         }
         throw new ArgumentException(name);
+    }
+}
+
+/// <summary>
+/// The editor platform answering what a test sets where Java would answer, and noting the requests
+/// Java would carry out (loads, shows, purchases, the game centre).
+/// </summary>
+public class TestPlatform : DefaultAPI, IPlatformAPI
+{
+    public readonly List<string> Calls = new List<string>();
+    public string Config;
+    public bool Update;
+    public bool AdFree;
+    public bool AdLoaded;
+    public int ReloadViewId = -1;
+
+    public new string GetLevelConfigString() { return Config; }
+    public new bool CheckLevelConfigUpdate() { return Update; }
+    public new bool IsAdFreeUser() { return AdFree; }
+    public new bool IsAdLoaded(int viewId) { return AdLoaded; }
+    public new bool IsLoadAdOnVideoClose(int viewId) { return viewId == ReloadViewId; }
+    public new void LoadAd(int viewId) { Calls.Add("load" + viewId); }
+    public new void ShowAd(int viewId) { Calls.Add("show" + viewId); }
+    public new void BuyCoin(string sku) { Calls.Add("Buy " + sku); }
+
+    public new void ShowGameCenter(bool isShowLocalVideo, int level, bool isWin, string imgPath, string videoPath, string ink)
+    {
+        Calls.Add(string.Format("GameCenter {0} {1} {2}", isShowLocalVideo, level, ink));
     }
 }

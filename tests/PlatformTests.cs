@@ -1,25 +1,6 @@
 using System.IO;
 using Xunit;
 
-/// <summary>
-/// The editor platform with a level config from the platform, as Java's level bridge would give it.
-/// </summary>
-internal class ConfigAPI : DefaultAPI, IPlatformAPI
-{
-    public string Config;
-    public bool Update;
-
-    public new string GetLevelConfigString()
-    {
-        return Config;
-    }
-
-    public new bool CheckLevelConfigUpdate()
-    {
-        return Update;
-    }
-}
-
 public class PlatformTests : GameTest
 {
     internal const string Config = "{\"levels\": [{\"id\": 5, \"star_config\": [300, 600, 900]}, {\"id\": 3, \"star_config\": [1]}, {\"id\": 4, \"star_config\": [2]}]," +
@@ -88,7 +69,7 @@ public class PlatformTests : GameTest
     [Fact]
     public void LevelsComeFromThePlatformStringInChapterOrder()
     {
-        Reg.PlatformAPI = new ConfigAPI { Config = Config };
+        Reg.PlatformAPI = new TestPlatform { Config = Config };
         LevelManager levels = LevelManager.Instance;
 
         Assert.Equal(new[] { 7, 8 }, levels.GetAllChapters().ConvertAll(c => c.ID));
@@ -119,7 +100,7 @@ public class PlatformTests : GameTest
     [Fact]
     public void ABadOrMissingPlatformStringFallsBackToTheBundledLevels()
     {
-        foreach (IPlatformAPI api in new IPlatformAPI[] { new AndroidAPI(), new ConfigAPI { Config = "not json" } })
+        foreach (IPlatformAPI api in new IPlatformAPI[] { new AndroidAPI(), new TestPlatform { Config = "not json" } })
         {
             ResetWorld();
             Reg.PlatformAPI = api;
@@ -134,7 +115,7 @@ public class PlatformTests : GameTest
     [Fact]
     public void CheckForUpdateTakesOnlyAnAnnouncedValidConfig()
     {
-        ConfigAPI api = new ConfigAPI();
+        TestPlatform api = new TestPlatform();
         Reg.PlatformAPI = api;
         LevelManager levels = LevelManager.Instance;
 

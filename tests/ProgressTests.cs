@@ -69,7 +69,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void NavigatorLoadsScenesWithinTheirBoundsAndGoesBackByScene()
     {
-        Reg.PlatformAPI = new ConfigAPI { Config = PlatformTests.Config };
+        Reg.PlatformAPI = new TestPlatform { Config = PlatformTests.Config };
         SceneNavigator.GotoLevel(2);
         Assert.Equal("Level3", Scene);
         Assert.Equal(2, GameRecord.CurrentLevel);

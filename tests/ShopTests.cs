@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 public class ShopTests : GameTest
 {
-    private readonly RecordingPlatform platform = new RecordingPlatform();
+    private readonly TestPlatform platform = new TestPlatform();
 
     public ShopTests()
     {
@@ -35,7 +35,7 @@ public class ShopTests : GameTest
         Assert.Equal("1200", Field<Text>(pack, "coinext").text);
 
         Assert.True(Host.Click(PackButton(shop, 1)));
-        Assert.Equal("Buy coin_2", Assert.Single(platform.Calls));
+        Assert.Equal("Buy coin_2", Assert.Single(platform.Calls, c => c.StartsWith("Buy")));
         Host.RunSeconds(2f);
         Assert.Equal(0, GameRecord.CoinCount);
 
