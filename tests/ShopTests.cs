@@ -15,8 +15,7 @@ public class ShopTests : GameTest
 
     private static ShopDialog OpenShop(int tab)
     {
-        DialogManager.Instance.ShowDialog(DialogType.ShopDialog, new ShopDialogContext { Tab = tab });
-        return Object.FindObjectOfType<ShopDialog>();
+        return Show<ShopDialog>(DialogType.ShopDialog, new ShopDialogContext { Tab = tab });
     }
 
     private static Button PackButton(ShopDialog shop, int index)

@@ -132,11 +132,6 @@ namespace UnityEngine
             get { return new Vector3(0f, 0f, 1f); }
         }
 
-        public static Vector3 up
-        {
-            get { return new Vector3(0f, 1f, 0f); }
-        }
-
         public static Vector3 right
         {
             get { return new Vector3(1f, 0f, 0f); }
@@ -340,21 +335,6 @@ namespace UnityEngine
         {
         }
 
-        public static Color white
-        {
-            get { return new Color(1f, 1f, 1f, 1f); }
-        }
-
-        public static Color black
-        {
-            get { return new Color(0f, 0f, 0f, 1f); }
-        }
-
-        public static Color clear
-        {
-            get { return new Color(0f, 0f, 0f, 0f); }
-        }
-
         /// <summary>
         /// As in Unity, true for colors less than 1e-5 apart.
         /// </summary>
@@ -390,13 +370,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-
-        /// <summary>
-        /// The smallest float greater than zero.
-        /// </summary>
-        public static readonly float Epsilon = float.Epsilon;
-
         public static float Max(float a, float b)
         {
             return a > b ? a : b;
@@ -429,11 +402,6 @@ namespace UnityEngine
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
-        }
-
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
         }
 
         public static float Floor(float f)
@@ -477,15 +445,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
-        }
-
-        /// <summary>
-        /// True when a and b differ by less than a millionth of the larger of them (or by a few
-        /// Epsilon near zero).
-        /// </summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), Epsilon * 8f);
         }
     }
 
