@@ -285,7 +285,7 @@ namespace UnityEngine
             return routine.handle;
         }
 
-        internal static void StopCoroutinesBelow(GameObject go)
+        internal static void StopInactiveCoroutines()
         {
             routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
         }

@@ -28,6 +28,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// A GameObject with no components yet: Instantiate adds the clones, its transform first.
+        /// </summary>
         internal GameObject(string name, bool withTransform)
         {
             this.name = name;
@@ -79,7 +82,7 @@ namespace UnityEngine
             }
             else
             {
-                Engine.StopCoroutinesBelow(this);
+                Engine.StopInactiveCoroutines();
             }
         }
 
@@ -252,7 +255,7 @@ namespace UnityEngine
             }
             else if (wasActive && !gameObject.activeInHierarchy)
             {
-                Engine.StopCoroutinesBelow(gameObject);
+                Engine.StopInactiveCoroutines();
             }
         }
     }
