@@ -112,11 +112,6 @@ namespace SimpleJSON
         {
             get { return this as JSONArray; }
         }
-
-        public override string ToString()
-        {
-            return exists ? element.GetRawText() : "";
-        }
     }
 
     public class JSONArray : JSONNode, IEnumerable<JSONNode>

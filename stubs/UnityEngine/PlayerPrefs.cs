@@ -13,25 +13,18 @@ namespace UnityEngine
     {
         private const string FileName = "PlayerPrefs.json";
 
-        private static readonly object gate = new object();
         private static Dictionary<string, int> values;
         private static string filePath;
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            lock (gate)
-            {
-                int value;
-                return Values().TryGetValue(key, out value) ? value : defaultValue;
-            }
+            int value;
+            return Values().TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            lock (gate)
-            {
-                Values()[key] = value;
-            }
+            Values()[key] = value;
         }
 
         /// <summary>
@@ -39,11 +32,8 @@ namespace UnityEngine
         /// </summary>
         public static void Save()
         {
-            lock (gate)
-            {
-                Dictionary<string, int> current = Values();
-                File.WriteAllText(filePath, JsonSerializer.Serialize(current));
-            }
+            string json = JsonSerializer.Serialize(Values());
+            File.WriteAllText(filePath, json);
         }
 
         /// <summary>
@@ -52,31 +42,18 @@ namespace UnityEngine
         /// </summary>
         internal static void Reset()
         {
-            lock (gate)
-            {
-                values = null;
-                filePath = null;
-            }
+            values = null;
+            filePath = null;
         }
 
         private static Dictionary<string, int> Values()
         {
-            if (values != null)
+            if (values == null)
             {
-                return values;
-            }
-            filePath = Path.Combine(Application.persistentDataPath, FileName);
-            values = new Dictionary<string, int>();
-            if (File.Exists(filePath))
-            {
-                try
-                {
-                    values = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(filePath)) ?? values;
-                }
-                catch (JsonException)
-                {
-                    Debug.LogWarning(string.Format("PlayerPrefs file '{0}' is not valid; starting empty.", filePath));
-                }
+                filePath = Path.Combine(Application.persistentDataPath, FileName);
+                values = File.Exists(filePath)
+                    ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(filePath))
+                    : new Dictionary<string, int>();
             }
             return values;
         }
