@@ -124,6 +124,12 @@ public class DialogTests : GameTest
 
         Assert.Equal("Level 5", Field<Text>(dialog, "failLevelText").text);
         Assert.Equal("30", Field<Text>(dialog, "failAmountText").text);
+        Assert.True(Field<Text>(dialog, "failAmountText").gameObject.activeInHierarchy);
+        foreach (string win in new[] { "amountText", "levelText", "multiplierText", "winVideoImage", "watchVideoLoading", "coinImage" })
+        {
+            Assert.False(Field<Component>(dialog, win).gameObject.activeInHierarchy);
+        }
+        Assert.All(Field<List<Star>>(dialog, "stars"), star => Assert.False(star.gameObject.activeInHierarchy));
         Assert.False(Field<Button>(dialog, "nextLevelBtn").gameObject.activeSelf);
         Assert.False(Field<Button>(dialog, "gameCenterButton").gameObject.activeSelf);
         Assert.Equal(0, GameRecord.MaxPassedLevel);

@@ -68,6 +68,7 @@ public class ListTests : GameTest
         Assert.Equal("5/30", Field<Text>(cell, "starCountText").text);
         Assert.True(Field<Image>(cell, "passedImage").gameObject.activeSelf);
         Assert.False(Field<GameObject>(cell, "lockedObject").activeSelf);
+        Assert.False(Field<Text>(cell, "lockedText").gameObject.activeInHierarchy);
         Assert.True(screenshot.gameObject.activeSelf);
         Assert.Same(LevelImageCache.Instance.GetCachedImage(ImageUtil.GetScreenshotFilePath(true, 1)), screenshot.texture);
 
@@ -75,22 +76,22 @@ public class ListTests : GameTest
         Assert.Equal("5/20", Field<Text>(cell, "lockedText").text);
         Assert.True(Field<GameObject>(cell, "lockedObject").activeSelf);
         Assert.False(Field<GameObject>(cell, "starObject").activeSelf);
+        Assert.False(Field<Text>(cell, "starCountText").gameObject.activeInHierarchy);
         Assert.False(Field<Image>(cell, "passedImage").gameObject.activeSelf);
-        Assert.False(screenshot.gameObject.activeSelf);
-        Assert.Null(screenshot.texture);
+        Assert.True(screenshot.gameObject.activeSelf);
+        Assert.Same(Resources.Load<Texture2D>("Screenshots/11"), screenshot.texture);
 
-        string bundled = Path.Combine(AppContext.BaseDirectory, "Resources", "Screenshots");
-        Directory.CreateDirectory(bundled);
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "Image", "star_empty.png"), Path.Combine(bundled, "111.png"), true);
+        string bundled = Path.Combine(AppContext.BaseDirectory, "Resources", "Screenshots", "111.png");
+        File.Move(bundled, bundled + ".away");
         try
         {
             cell.SetInfo(LevelManager.Instance.GetChapterByIndex(12));
-            Assert.True(screenshot.gameObject.activeSelf);
-            Assert.Same(Resources.Load<Texture2D>("Screenshots/111"), screenshot.texture);
+            Assert.False(screenshot.gameObject.activeSelf);
+            Assert.Null(screenshot.texture);
         }
         finally
         {
-            Directory.Delete(bundled, true);
+            File.Move(bundled + ".away", bundled);
         }
     }
 
@@ -137,11 +138,12 @@ public class ListTests : GameTest
         Assert.Equal("star_empty", StarSprite(stars, 0));
         Assert.True(Field<GameObject>(cell, "lockedImage").activeSelf);
         Assert.False(Field<Button>(cell, "gameCenter").gameObject.activeSelf);
-        Assert.Null(screenshot.texture);
+        Assert.Same(Resources.Load<Texture2D>("Screenshots/5"), screenshot.texture);
         Assert.False(Host.Click(button));
 
         cell.SetLevelListInfo(new LevelCellInfo { Level = 4 });
-        Assert.False(screenshot.gameObject.activeSelf);
+        Assert.True(screenshot.gameObject.activeSelf);
+        Assert.Same(Resources.Load<Texture2D>("Screenshots/4"), screenshot.texture);
         Assert.True(Host.Click(button));
         Assert.Equal("Level4", SceneManager.GetActiveScene().name);
         Assert.Equal(4, GameRecord.CurrentLevel);

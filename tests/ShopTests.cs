@@ -73,14 +73,16 @@ public class ShopTests : GameTest
     {
         GameRecord.AddCoin(300);
         ShopDialog shop = OpenShop(2);
-        RectTransform ballView = Field<RectTransform>(shop, "ballScroScrollView");
-        Assert.True(ballView.gameObject.activeSelf);
-        Assert.True(Host.Click(Field<Button>(shop, "coinTab")));
-        Assert.False(ballView.gameObject.activeSelf);
-        Assert.True(Host.Click(Field<Button>(shop, "ballTab")));
-        Assert.True(ballView.gameObject.activeSelf);
-
         List<ShopBallElement> balls = Field<List<ShopBallElement>>(shop, "ShopBallItems");
+        List<ShopCoinElement> packs = Field<List<ShopCoinElement>>(shop, "ShopCoinItems");
+        Assert.All(balls, ball => Assert.True(ball.gameObject.activeInHierarchy));
+        Assert.All(packs, pack => Assert.False(pack.gameObject.activeInHierarchy));
+        Assert.True(Host.Click(Field<Button>(shop, "coinTab")));
+        Assert.All(balls, ball => Assert.False(ball.gameObject.activeInHierarchy));
+        Assert.All(packs, pack => Assert.True(pack.gameObject.activeInHierarchy));
+        Assert.True(Host.Click(Field<Button>(shop, "ballTab")));
+        Assert.True(balls[0].gameObject.activeInHierarchy);
+
         Assert.Equal("USING", Field<Text>(balls[0], "useButtonText").text);
         Assert.Equal("500", Field<Text>(balls[1], "priceInfo").text);
         Button buy = Field<Button>(balls[1], "buyButton");

@@ -122,15 +122,19 @@ namespace UnityEngine
     /// an array of numbers sets a vector or colour, any other array fills an array or List item by
     /// item; an object builds a child GameObject; null leaves the field null. A GameObject or
     /// Component field left unset gets a child named after it carrying that component, filled the
-    /// same way. The reserved keys "name" and "active" name a GameObject and set it inactive.
+    /// same way. The reserved keys "name" and "active" name a GameObject and set it inactive. A key
+    /// "@field" inside any object sets that field of the prefab's root component, building its
+    /// child inside that object.
     /// </summary>
     internal static class PrefabReader
     {
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        private static Component prefabRoot;
 
         internal static GameObject Read(string json, string name)
         {
             bool wasBuilding = Engine.buildingAsset;
+            Component outerRoot = prefabRoot;
             Engine.buildingAsset = true;
             try
             {
@@ -142,6 +146,7 @@ namespace UnityEngine
             finally
             {
                 Engine.buildingAsset = wasBuilding;
+                prefabRoot = outerRoot;
             }
         }
 
@@ -166,6 +171,10 @@ namespace UnityEngine
             {
                 root = go.AddComponentInternal(componentType);
             }
+            if (depth == 0)
+            {
+                prefabRoot = root;
+            }
             Fill(root, node, depth);
             return go;
         }
@@ -182,11 +191,13 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    set.Add(property.Name);
-                    FieldInfo field = Array.Find(fields, f => f.Name == property.Name);
+                    string key = property.Name.TrimStart('@');
+                    Component owner = key == property.Name ? root : prefabRoot;
+                    set.Add(key);
+                    FieldInfo field = Array.Find(Engine.SerializedFields(owner.GetType()), f => f.Name == key);
                     if (field != null)
                     {
-                        field.SetValue(root, ReadValue(property.Value, field.FieldType, property.Name, root, depth));
+                        field.SetValue(owner, ReadValue(property.Value, field.FieldType, key, root, depth));
                         continue;
                     }
                     object target = root;
