@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Receives ad events by method name and routes each to the action registered for that view id;
+/// Receives ad events by method name and routes each to the actions registered for that view id;
 /// Instance is the last one to wake.
 /// </summary>
 public class AndroidAdBridge : MonoBehaviour
@@ -133,31 +133,31 @@ public class AndroidAdBridge : MonoBehaviour
 
 
     /// <summary>
-    /// Registering again for the same id replaces the earlier action; only one action is kept per
-    /// id and event.
+    /// Registering again for the same id adds to the earlier actions, so placements that share an
+    /// id all get its events, in the order they registered.
     /// </summary>
     public void RegisterAdLoaded(int viewId, Action callback)
     {
-        adLoadedActions[viewId] = callback;
+        adLoadedActions[viewId] = adLoadedActions.ContainsKey(viewId) ? adLoadedActions[viewId] + callback : callback;
     }
 
     public void RegisterAdRewarded(int viewId, Action callback)
     {
-        adRewardedActions[viewId] = callback;
+        adRewardedActions[viewId] = adRewardedActions.ContainsKey(viewId) ? adRewardedActions[viewId] + callback : callback;
     }
 
     public void RegisterAdClicked(int viewId, Action callback)
     {  
-        adClickedActions[viewId] = callback;
+        adClickedActions[viewId] = adClickedActions.ContainsKey(viewId) ? adClickedActions[viewId] + callback : callback;
     }
 
     public void RegisterAdClosed(int viewId, Action callback)
     {
-        adClosedActions[viewId] = callback;
+        adClosedActions[viewId] = adClosedActions.ContainsKey(viewId) ? adClosedActions[viewId] + callback : callback;
     }
 
     public void RegisterAdFailure(int viewId, Action callback)
     {
-        adFailureActions[viewId] = callback;
+        adFailureActions[viewId] = adFailureActions.ContainsKey(viewId) ? adFailureActions[viewId] + callback : callback;
     }
 }

@@ -21,8 +21,8 @@ public class AppHintRewardAd
         Double = new AppHintRewardAd(7);
         Hint = new AppHintRewardAd(5);
         ShopVideo = new AppHintRewardAd(3);
-        // ChallengeContinue and ChallengeResult share id 0, so the one registered later wins at
-        // the bridge; keep those two from being used at once.
+        // ChallengeContinue and ChallengeResult share id 0, so both get the bridge's events for
+        // it; keep those two from being used at once.
         ChallengeContinue = new AppHintRewardAd(0);
         ChallengeResult = new AppHintRewardAd(0);
     }
@@ -40,8 +40,7 @@ public class AppHintRewardAd
     // 业务component初始化回调
     public static void RegisterAllAdCallbacks(AndroidAdBridge adBridge)
     {
-        // Placement order matters: with a shared id, the later entry's lambdas replace the earlier
-        // ones.
+        // With a shared id, each placement's lambdas run in this order.
         AppHintRewardAd[] ads = new AppHintRewardAd[] {WelBackReward, Double, Hint, ShopVideo, ChallengeContinue, ChallengeResult};
         foreach (var ad in ads)
         {

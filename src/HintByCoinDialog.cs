@@ -41,6 +41,8 @@ public class HintByCoinDialog : DialogBase<HintByCoinDialogContext>
 
     void onWatchClicked()
     {
+        // A second tap before the dialog closes would pay and show the hint again.
+        submitBtn.interactable = false;
         // An active check image means "don't remind me", and that state is saved when the purchase
         // goes through.
         CPlayerPrefs.SetBool(PrefKeys.IS_NO_REMINDER_HINT_COIN, reminderCheckImage.gameObject.activeSelf);

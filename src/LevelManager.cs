@@ -29,6 +29,10 @@ public class LevelManager
             {
                 JSONNode rootJson = JSON.Parse(configStr);
                 ParseConfig(rootJson);
+                if (allLevelInfosDict == null)
+                {
+                    LoadFromUnity();
+                }
             }
             catch (Exception)
             {

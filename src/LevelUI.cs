@@ -117,7 +117,7 @@ public class LevelUI : MonoBehaviour
         float offsetX = width * starScaleValues[0] / starScaleValues[2];
         float offsetX2 = width * starScaleValues[1] / starScaleValues[2];
         line1Transform.anchoredPosition = new Vector2(-offsetX, line1Transform.anchoredPosition.y);
-        line2Transform.anchoredPosition = new Vector2(-offsetX2, line1Transform.anchoredPosition.y);
+        line2Transform.anchoredPosition = new Vector2(-offsetX2, line2Transform.anchoredPosition.y);
     }
 
     /// <summary>

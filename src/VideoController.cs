@@ -19,8 +19,8 @@ public class VideoController
     }
 
     /// <summary>
-    /// ChallengeContinue and ChallengeResult share view id 0, so at the bridge only
-    /// ChallengeResult's events are raised for it.
+    /// ChallengeContinue and ChallengeResult share view id 0, so the bridge raises both
+    /// placements' events for it.
     /// </summary>
     public void Setup()
     {

@@ -178,7 +178,7 @@ public class WelBackDialog : DialogBase<WelBackDialogContext>
             var seq2 = DOTween.Sequence();
             seq2.Append(coinAnimObj.transform.DOScale(Vector3.one, 0.3f));
             seq2.Join(coinAnimObj.transform.DOPath(movePath, 0.8f, PathType.Linear, PathMode.Full3D, 10));
-            seq2.OnComplete(() => { Destroy(coinAnimObj); });
+            seq2.OnComplete(() => { Destroy(coinAnimObj.gameObject); });
             if (i == 0)
                 mainSequenceeeee.Join(seq2);
             else

@@ -144,8 +144,8 @@ public class AdTests : GameTest
             Reg.EventDispatcher.AddEventListener(type, e => got.Add(e.Type.ToString()));
         }
         var expected = new List<string>();
-        string[] names = { "WelBackVideo", "DoubleVideo", "HintVideo", "ShopVideo", "ChallengeResult" };
-        string[] ids = { "1", "7", "5", "3", "0" };
+        string[] names = { "WelBackVideo", "DoubleVideo", "HintVideo", "ShopVideo" };
+        string[] ids = { "1", "7", "5", "3" };
         for (int i = 0; i < ids.Length; i++)
         {
             bridge.OnAdLoaded(ids[i]);
@@ -155,6 +155,10 @@ public class AdTests : GameTest
             bridge.OnAdFailure(ids[i]);
             expected.AddRange(new[] { "Loaded", "Rewarded", "Clicked", "Closed" }.Select(s => names[i] + s));
         }
+        // Both placements on the shared id 0 hear its events.
+        bridge.OnAdRewarded("0");
+        bridge.OnAdClosed("0");
+        expected.AddRange(new[] { "ChallengeContinueRewarded", "ChallengeResultRewarded", "ChallengeContinueClosed", "ChallengeResultClosed" });
         bridge.OnAdRewarded("9");
         bridge.OnAdClosed("9");
         bridge.OnReUpdate();

@@ -175,6 +175,7 @@ public class DialogTests : GameTest
 
         Assert.True(Host.Click(Field<Button>(dialog, "checkBox")));
         Assert.True(Host.Click(Field<Button>(dialog, "submitBtn")));
+        Assert.False(Host.Click(Field<Button>(dialog, "submitBtn")));
         Assert.Equal(300, GameRecord.CoinCount);
         Assert.Equal("GameCenter False 3 0", Assert.Single(platform.Calls, c => c.StartsWith("GameCenter")));
         Host.RunSeconds(0.45f);

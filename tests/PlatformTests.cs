@@ -100,7 +100,8 @@ public class PlatformTests : GameTest
     [Fact]
     public void ABadOrMissingPlatformStringFallsBackToTheBundledLevels()
     {
-        foreach (IPlatformAPI api in new IPlatformAPI[] { new AndroidAPI(), new TestPlatform { Config = "not json" } })
+        foreach (IPlatformAPI api in new IPlatformAPI[] { new AndroidAPI(), new TestPlatform { Config = "not json" },
+            new TestPlatform { Config = "{\"levels\": 1}" } })
         {
             ResetWorld();
             Reg.PlatformAPI = api;
