@@ -18,7 +18,7 @@ public class AndroidAPI : IPlatformAPI
 
     /// <summary>
     /// Must run before any other call; it binds the Java classes and always leaves androidUuid
-    /// non-empty so ParseLastUUidNumber can index its last char.
+    /// non-empty so ParseLastUuidNumber can index its last char.
     /// </summary>
     public void Initialize()
     {
@@ -49,7 +49,7 @@ public class AndroidAPI : IPlatformAPI
             androidUuid = "null";
         }
 
-        lastUuidNumber = ParseLastUUidNumber();
+        lastUuidNumber = ParseLastUuidNumber();
     }
 
     /// <summary>
@@ -500,7 +500,7 @@ public class AndroidAPI : IPlatformAPI
     /// Reads the last char of androidUuid as one hex digit, giving 0 to 15; for example "...3f"
     /// gives 15 and "...7" gives 7.
     /// </summary>
-    private int ParseLastUUidNumber()
+    private int ParseLastUuidNumber()
     {
         int uuidLen = androidUuid.Length;
         // ToLowerInvariant lets upper-case hex like 'F' match the 'a'..'f' range.

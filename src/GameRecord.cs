@@ -137,12 +137,12 @@ public static class GameRecord
     {
         int oldStars = GetStarsInLevel(level, 0);
         CPlayerPrefs.SetInt(PrefKeys.PREF_KEY_LEVEL_STAR + level, stars);
-        CPlayerPrefs.SetInt(PrefKeys.USER_START_AMOUNT, GetStarsCollected() + stars - oldStars);
+        CPlayerPrefs.SetInt(PrefKeys.USER_STAR_AMOUNT, GetStarsCollected() + stars - oldStars);
     }
 
     public static int GetStarsCollected()
     {
-        return CPlayerPrefs.GetInt(PrefKeys.USER_START_AMOUNT, 0);
+        return CPlayerPrefs.GetInt(PrefKeys.USER_STAR_AMOUNT, 0);
     }
 
     /// <summary>

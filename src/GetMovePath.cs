@@ -48,12 +48,12 @@ public class GetMovePath {
         List<Vector3> pos = new List<Vector3>();
 
         // Each step adds 1/25 to 1/50 to t, so the 100 points cover t from 0 up to about 2 to 4.
-        float totalCountOf300 = Random.Range(25f, 50f);
+        float stepsToEnd = Random.Range(25f, 50f);
 
         for (int a = 0; a < 100; a++) {
-            Vector3 vector1 = Vector3.Lerp(startPosOfvector2, centerPos, a / totalCountOf300);
-            Vector3 vector2 = Vector3.Lerp(centerPos, endPosOfvector2, a / totalCountOf300);
-            Vector3 vector3 = Vector3.Lerp(vector1, vector2, a / totalCountOf300);
+            Vector3 vector1 = Vector3.Lerp(startPosOfvector2, centerPos, a / stepsToEnd);
+            Vector3 vector2 = Vector3.Lerp(centerPos, endPosOfvector2, a / stepsToEnd);
+            Vector3 vector3 = Vector3.Lerp(vector1, vector2, a / stepsToEnd);
             pos.Add(vector3);
         }
 

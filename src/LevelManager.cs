@@ -148,11 +148,11 @@ public class LevelManager
         }
 
         // Default thresholds for unknown levels. A new list is made on each call.
-        List<int> starLength = new List<int>();
-        starLength.Add(200);
-        starLength.Add(400); 
-        starLength.Add(600);
-        return starLength;
+        List<int> defaultStarScales = new List<int>();
+        defaultStarScales.Add(200);
+        defaultStarScales.Add(400); 
+        defaultStarScales.Add(600);
+        return defaultStarScales;
     }
 
     #region Level & Chapter & Index

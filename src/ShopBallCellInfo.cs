@@ -30,7 +30,7 @@ public struct ShopBallCellInfo
         get
         {
             // Ball 1 counts as in use when no choice has been saved.
-            int currentBall = CPlayerPrefs.GetInt(PrefKeys.PREF_KEY_USDING_BALL, 1);
+            int currentBall = CPlayerPrefs.GetInt(PrefKeys.PREF_KEY_USING_BALL, 1);
             return currentBall == this.id;
         }
     }

@@ -87,7 +87,7 @@ public class ShopBallElement : MonoBehaviour
     {
         // This cell's buttons are not refreshed here; the registered callback receives the ball
         // info.
-        CPlayerPrefs.SetInt(PrefKeys.PREF_KEY_USDING_BALL, ballInfo.id);
+        CPlayerPrefs.SetInt(PrefKeys.PREF_KEY_USING_BALL, ballInfo.id);
         CPlayerPrefs.Save();
         CallBack();
     }
@@ -100,7 +100,7 @@ public class ShopBallElement : MonoBehaviour
         {
             GameRecord.SubCoin(ballInfo.price);
             CPlayerPrefs.SetBool(PrefKeys.PREF_KEY_IS_BOUGHT_BALL + ballInfo.id, true);
-            CPlayerPrefs.SetInt(PrefKeys.PREF_KEY_USDING_BALL, ballInfo.id);
+            CPlayerPrefs.SetInt(PrefKeys.PREF_KEY_USING_BALL, ballInfo.id);
             CPlayerPrefs.Save();
             CallBack();
         }

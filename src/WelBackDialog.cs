@@ -32,7 +32,7 @@ public class WelBackDialog : DialogBase<WelBackDialogContext>
 
     public override void OnOpen()
     {
-        initReward = dialogContext.rewwardCoin;
+        initReward = dialogContext.rewardCoin;
         initCountText.text = $"+{initReward}";
         countMultiple.text = $"X{dialogContext.rewardCoinMultiple}";
 
@@ -138,18 +138,18 @@ public class WelBackDialog : DialogBase<WelBackDialogContext>
         // not credited yet.
         willAddCoins += coins;
 
-        var mainSequenceeeee = DOTween.Sequence();
-        addCoinsAnimList.Add(mainSequenceeeee);
+        var mainSequence = DOTween.Sequence();
+        addCoinsAnimList.Add(mainSequence);
 
-        mainSequenceeeee.AppendInterval(0.01f);
+        mainSequence.AppendInterval(0.01f);
 
         //coin入账
         coinCountFlagImage.gameObject.SetActive(true);
         // The panel slides down 2000 units over 0.5s, and its background is made transparent at
         // 0.5s, so the coins fly over the game.
-        mainSequenceeeee.Append(viewRectTransform.DOAnchorPosY(-2000, 0.5f));
-        mainSequenceeeee.AppendInterval(0.3f);
-        mainSequenceeeee.InsertCallback(0.5f, () =>
+        mainSequence.Append(viewRectTransform.DOAnchorPosY(-2000, 0.5f));
+        mainSequence.AppendInterval(0.3f);
+        mainSequence.InsertCallback(0.5f, () =>
         {
             Image image = mainPanel.GetComponent<Image>();
             UnityUtil.SetAlpha(image, 0);
@@ -180,25 +180,25 @@ public class WelBackDialog : DialogBase<WelBackDialogContext>
             seq2.Join(coinAnimObj.transform.DOPath(movePath, 0.8f, PathType.Linear, PathMode.Full3D, 10));
             seq2.OnComplete(() => { Destroy(coinAnimObj.gameObject); });
             if (i == 0)
-                mainSequenceeeee.Join(seq2);
+                mainSequence.Join(seq2);
             else
-                mainSequenceeeee.Join(seq2.SetDelay(i * 0.03f));
+                mainSequence.Join(seq2.SetDelay(i * 0.03f));
         }
 
         // Crediting at 1.6s lowers willAddCoins, which stops WillClose from crediting the same
         // coins twice.
-        mainSequenceeeee.InsertCallback(1.6f, () =>
+        mainSequence.InsertCallback(1.6f, () =>
         {
             willAddCoins -= coins;
             GameRecord.AddCoin(coins);
         });
         // The dialog closes only after the whole sequence plus a 0.5s pause.
-        mainSequenceeeee.AppendInterval(0.5f).OnComplete(() =>
+        mainSequence.AppendInterval(0.5f).OnComplete(() =>
         {
             Close();
         });
 
-        mainSequenceeeee.SetUpdate(true);
+        mainSequence.SetUpdate(true);
     }
 
     private void OnVideoRewardHandler(AppEvent evt)

@@ -3,7 +3,7 @@ public class WelBackDialogContext : DialogContext
     /// <summary>
     /// The base coin reward, shown as "+N" and granted on claim.
     /// </summary>
-    public int rewwardCoin;
+    public int rewardCoin;
     /// <summary>
     /// The multiplier applied to the base reward when the video is watched through to its reward.
     /// </summary>

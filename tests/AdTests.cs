@@ -17,7 +17,7 @@ public class AdTests : GameTest
 
     private static WelBackDialog ShowWelcomeBack()
     {
-        return Show<WelBackDialog>(DialogType.WelcomeBackDialog, new WelBackDialogContext { rewwardCoin = 50, rewardCoinMultiple = 3 });
+        return Show<WelBackDialog>(DialogType.WelcomeBackDialog, new WelBackDialogContext { rewardCoin = 50, rewardCoinMultiple = 3 });
     }
 
     [Fact]
