@@ -34,13 +34,12 @@ public static class SceneNavigator {
 
     public static void GotoChallengeLevel(int round)
     {
-        int rdid = round;
         // Rounds outside 1 to 2 load ChallengeLevel1.
-        if (rdid > 2 || rdid <= 0)
+        if (round > 2 || round <= 0)
         {
-            rdid = 1;
+            round = 1;
         }
-        SceneManager.LoadScene("ChallengeLevel" + rdid);
+        SceneManager.LoadScene("ChallengeLevel" + round);
     }
 
 	public static void GoBack() {
