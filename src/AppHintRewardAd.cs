@@ -17,14 +17,14 @@ public class AppHintRewardAd
 
     static AppHintRewardAd()
     {
-        WelBackReward = new AppHintRewardAd(1);
-        Double = new AppHintRewardAd(7);
-        Hint = new AppHintRewardAd(5);
-        ShopVideo = new AppHintRewardAd(3);
+        WelBackReward = new AppHintRewardAd(AdViewIDConstants.WelBackReward);
+        Double = new AppHintRewardAd(AdViewIDConstants.Double);
+        Hint = new AppHintRewardAd(AdViewIDConstants.Hint);
+        ShopVideo = new AppHintRewardAd(AdViewIDConstants.ShopVideo);
         // ChallengeContinue and ChallengeResult share id 0, so both get the bridge's events for
         // it; keep those two from being used at once.
-        ChallengeContinue = new AppHintRewardAd(0);
-        ChallengeResult = new AppHintRewardAd(0);
+        ChallengeContinue = new AppHintRewardAd(AdViewIDConstants.ChallengeContinue);
+        ChallengeResult = new AppHintRewardAd(AdViewIDConstants.ChallengeResult);
     }
     public AppHintRewardAd(int viewId)
     {

@@ -52,12 +52,12 @@ namespace DraviVik
 
         public bool IsFaceBook()
         {
-            return ad_network == 1;
+            return ad_network == (int)ADNetworkType.AudienceNetwork;
         }
 
         public bool IsAdmob()
         {
-            return ad_network == 2;
+            return ad_network == (int)ADNetworkType.Admob;
         }
     }
 }
