@@ -52,17 +52,17 @@ public class ChapterElement : MonoBehaviour
         nameText.text = chapterInfo.Name;
         if (chapterInfo.IsUnlocked)
         {
-            starObject.gameObject.SetActive(true);
+            starObject.SetActive(true);
             starCountText.text = string.Format("{0}/{1}", chapterInfo.OwnedStars, chapterInfo.TotalStars);
-            lockedObject.gameObject.SetActive(false);
+            lockedObject.SetActive(false);
             passedImage.gameObject.SetActive(chapterInfo.IsPassed);
         }
         else
         {
-            starObject.gameObject.SetActive(false);
+            starObject.SetActive(false);
             // A locked cell shows the stars collected against the stars needed to open it.
             lockedText.text = string.Format("{0}/{1}", GameRecord.GetStarsCollected(), chapterInfo.LowestStarOfOpening);
-            lockedObject.gameObject.SetActive(true);
+            lockedObject.SetActive(true);
             passedImage.gameObject.SetActive(false);
         }
 
@@ -99,7 +99,7 @@ public class ChapterElement : MonoBehaviour
         // The chapter shows the screenshot of its first level.
         int realLevelId = chapterInfo.StartLevelID;
         // A saved screenshot on disk takes precedence over the bundled resource image.
-        string filePath = Utils.ImageUtil.GetScreenshotFilePath(true, realLevelId);
+        string filePath = ImageUtil.GetScreenshotFilePath(true, realLevelId);
         Texture2D texture = LevelImageCache.Instance.GetCachedImage(filePath);
         // The cache lookup uses the disk path and is used only if that file still exists.
         if (File.Exists(filePath))

@@ -64,7 +64,7 @@ public class DefaultAPI : IPlatformAPI
 
     public void RecordGameWinForRating()
     {
-        Debug.Log(string.Format("RecordGameWinForRating"));
+        Debug.Log("RecordGameWinForRating");
     }
 
     public bool IsAdFreeUser()
@@ -134,12 +134,12 @@ public class DefaultAPI : IPlatformAPI
 
     public void ContactUs()
     {
-        Debug.Log(string.Format("ContactUs"));
+        Debug.Log("ContactUs");
     }
 
     public void ShareApp()
     {
-        Debug.Log(string.Format("ShareApp"));
+        Debug.Log("ShareApp");
     }
 
     public void RateUs()
@@ -166,17 +166,17 @@ public class DefaultAPI : IPlatformAPI
 
     public void ClearVideoCacheFile()
     {
-        Debug.Log(string.Format("ClearVideoCacheFile"));
+        Debug.Log("ClearVideoCacheFile");
     }
 
     public void ShowToastAndroid(string msg)
     {
-        Debug.Log(string.Format("showToastAndroid,"+ msg));
+        Debug.Log("showToastAndroid,"+ msg);
     }
 
     public string GetAppName()
     {
-        Debug.Log(string.Format("GetAppName"));
+        Debug.Log("GetAppName");
         return "appname";
     }
 

@@ -136,7 +136,7 @@ public class LevelManager
         catch (Exception)
         {
             Reg.PlatformAPI.LogMsg("Parse Level Config failed");
-            Debug.Log(string.Format("Parse Level Config failed!"));
+            Debug.Log("Parse Level Config failed!");
         }
     }
 

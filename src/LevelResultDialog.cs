@@ -48,7 +48,7 @@ public class LevelResultDialog : DialogBase<LevelResultDialogContext>
     private bool shownWatchADLoading = false;
     private int willAddCoins = 0;
     private int multipleRewardedCoins = 0;
-    private List<DG.Tweening.Sequence> addCoinsAnimList = new List<DG.Tweening.Sequence>();
+    private List<Sequence> addCoinsAnimList = new List<Sequence>();
     
     public override DialogType DialogType => DialogType.LevelResultDialog;
 
@@ -396,11 +396,7 @@ public class LevelResultDialog : DialogBase<LevelResultDialogContext>
             // Coins start tiny and grow to full size while travelling.
             coinAnimObj.transform.localScale = Vector3.one * 0.05f;
             Vector3 coinPos = coinAnimObj.transform.position;
-            float coinPosX = coinPos.x;
-            float coinPosY = coinPos.y;
-            float coinPosZ = coinPos.z;
-            float newCoinPosX = coinPosX + Random.Range(-0.6f, 0.6f);
-            coinAnimObj.transform.position = new Vector3(newCoinPosX, coinPosY, coinPosZ);
+            coinAnimObj.transform.position = new Vector3(coinPos.x + Random.Range(-0.6f, 0.6f), coinPos.y, coinPos.z);
 
             Vector3[] path = GetMovePath.GetDiamondMovePath(coinAnimObj.transform.position, target.transform.position, ParticleMoveType.LeftUp).ToArray();
 

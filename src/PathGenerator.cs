@@ -77,7 +77,7 @@ public static class PathGenerator {
     public static List<Vector3> GetSmoothPoints(Vector3[] points,int smooth=8) {
         // A single point cannot be padded, so it comes back as a one-item list.
         if (points.Length == 1) {
-            return points.Select(x => { return x; }).ToList();
+            return points.ToList();
         }
         points = PathControlPointGenerator(points);
         List<Vector3> controlPoints = new List<Vector3>();

@@ -259,13 +259,9 @@ public class ShopDialog : DialogBase<ShopDialogContext>
             coinAnimObj.transform.localScale = Vector3.one * 0.05f;
             
             var currPosition = coinAnimObj.transform.position;
-            var x = currPosition.x;
-            var y = currPosition.y;
-            var z = currPosition.z;
             // A random horizontal offset of ±0.6 world units spreads the coins out so they do not
             // overlap.
-            var randomX = x + UnityEngine.Random.Range(-0.6f, 0.6f);
-            coinAnimObj.transform.position = new Vector3(randomX, y, z);
+            coinAnimObj.transform.position = new Vector3(currPosition.x + UnityEngine.Random.Range(-0.6f, 0.6f), currPosition.y, currPosition.z);
             var movePath =
                 GetMovePath.GetDiamondMovePath(coinAnimObj.transform.position,
                     target.transform.position, ParticleMoveType.LeftUp).ToArray();

@@ -168,11 +168,7 @@ public class WelBackDialog : DialogBase<WelBackDialogContext>
             coinAnimObj.gameObject.SetActive(true);
             coinAnimObj.transform.localScale = Vector3.one * 0.05f;
             var currPosition = coinAnimObj.transform.position;
-            var x = currPosition.x;
-            var y = currPosition.y;
-            var z = currPosition.z;
-            var randomX = x + UnityEngine.Random.Range(-0.6f, 0.6f);
-            coinAnimObj.transform.position = new Vector3(randomX, y, z);
+            coinAnimObj.transform.position = new Vector3(currPosition.x + UnityEngine.Random.Range(-0.6f, 0.6f), currPosition.y, currPosition.z);
             var movePath = GetMovePath.GetDiamondMovePath(coinAnimObj.transform.position, target.transform.position, 
                 ParticleMoveType.LeftUp).ToArray();
             var seq2 = DOTween.Sequence();

@@ -54,7 +54,7 @@ namespace Utils {
 			for(int i = 0; i < colors.Length; i++) {
 				// The pixel array is row-major: i % destWidth is the column and the integer i /
 				// destWidth is the row.
-				colors[i] = source.GetPixelBilinear(pixelWidth * (i % destWidth), pixelHeight * Mathf.Floor((float)(i / destWidth)));
+				colors[i] = source.GetPixelBilinear(pixelWidth * (i % destWidth), pixelHeight * Mathf.Floor(i / destWidth));
 			}
 			texture.SetPixels(colors, 0);
 			texture.Apply();
